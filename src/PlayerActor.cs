@@ -493,7 +493,7 @@ public class PlayerActor : MonoBehaviour {
 		SetDifficulty(save.GetDifficulty());
 
 		// Potions are refilled only when spawning at a checkpoint or the default spot.
-		if(info.spawnType == LevelManager.SpawnInfo.SpawnType.Checkpoint || info.spawnType == LevelManager.SpawnInfo.SpawnType.Default) {
+		if(info.spawnType == LevelManager.SpawnInfo.SpawnType.Checkpoint || info.spawnType == LevelManager.SpawnInfo.SpawnType.Unknown) {
 			RefillHealthPotions();
 		}
 	}
@@ -744,5 +744,20 @@ public class PlayerActor : MonoBehaviour {
 	}
 
 	public void UnEquipAllItems() {
+		for(int i = 0; i < equipSets.Length; ++i) {
+			ItemSet curSet = equipSets[i];
+			if(curSet.weaponItem) {
+				playerActor.RemoveAction(curSet.weaponAction);
+				Destroy(curSet.weaponRoot);
+				UIManager.Instance.OnItemEquip((EquipSet)i, curSet.weaponItem, false);
+			}
+			if(curSet.magicItem) {
+				playerActor.RemoveAction(curSet.magicAction);
+				Destroy(curSet.magicRoot);
+				UIManager.Instance.OnItemEquip((EquipSet)i, curSet.magicItem, false);
+			}
+			equipSets[i] = new ItemSet();
+		}
+		SetWeaponAndSpellUI(equipSets[(int)currentSet], currentSet);
 	}
 }

@@ -14,8 +14,7 @@ public class TooltipWindow : MonoBehaviour {
     }
 
     /// <summary>
-    /// Position is passed to StayInsideBounds, which has an empty body, so the window does not
-    /// move.
+    /// Moves the window to pos, kept inside the screen by StayInsideBounds.
     /// </summary>
     public void SetPosition(Vector3 pos) {
         StayInsideBounds(pos);
@@ -49,6 +48,9 @@ public class TooltipWindow : MonoBehaviour {
     }
 
     private void StayInsideBounds(Vector3 pos) {
+        // The pivot is the upper-left corner, so the window hangs right of and below pos.
+        Vector2 size = myRectTransform.sizeDelta;
+        myRectTransform.position = new Vector3(Mathf.Clamp(pos.x, 0, Screen.width - size.x), Mathf.Clamp(pos.y, size.y, Screen.height), pos.z);
     }
 
     public void SetParentRect(RectTransform rectTransform) {

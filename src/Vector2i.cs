@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct Vector2i
+{
+    public int x;
+    public int y;
+}
