@@ -23,7 +23,7 @@ public class Health : MonoBehaviour
 
     public void SetHealthPercent(float percent)
     {
-        SetHealth(percent * maxHealth);
+        SetHealth(Mathf.Min(percent, 1.0f) * maxHealth);
     }
 
     public void Refill()
