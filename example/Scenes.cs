@@ -285,7 +285,8 @@ public static class Scenes
         GameObject look = Obj("Look", player.transform);
         Add<SpriteRenderer>(look);
         Actor actor = Add<Actor>(player, "health", health, "lookFeedback", Add<LookFeedback>(look), "sortPivot", player.transform,
-            "theAnimator", Add<ActorAnimator>(player, "animator", Add<Animator>(player)));
+            "theAnimator", Add<ActorAnimator>(player, "animator", Add<Animator>(player)),
+            "obstacleCollider", Add<CircleCollider2D>(Obj("Obstacle", player.transform), "m_Radius", 0.3f));
         Add<ManaHitRestore>(player, "actor", actor, "effectRoot", Obj("ManaHitEffect", player.transform));
         GameObject lightSource = Obj("Light", player.transform);
         GameObject levelUp = Obj("LevelUpEffect", player.transform);

@@ -392,7 +392,7 @@ public class LevelManager : MonoBehaviour
         {
             debugLoad = false;
 
-            return new SpawnInfo(SpawnInfo.SpawnType.Unknown, false, new Vector3(saveGame.playerPosX, saveGame.playerPosY, 0.0f));
+            return new SpawnInfo(SpawnInfo.SpawnType.Unknown, true, new Vector3(saveGame.playerPosX, saveGame.playerPosY, 0.0f));
         }
         LevelTeleporter teleporter = GetLevelTeleporter(targetTeleporterId);
 
