@@ -126,7 +126,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            foreach (GameObject g in go.Subtree(true).ToArray())
+            foreach (GameObject g in go.transform.children.SelectMany(c => c.gameObject.Subtree(true)).Prepend(go).ToArray())
             {
                 foreach (Behaviour b in g.components.OfType<Behaviour>().ToArray())
                 {
