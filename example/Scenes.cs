@@ -392,7 +392,7 @@ public static class Scenes
             "skeletonFailedDialogue", Say("The skeleton won. Try again."), "skeletonKilledDialogue", Say("Victory! Spend your attribute points."),
             "assignItemAndTeleportDialogue", Say("Assign the scroll and use it to leave."),
             "weaponSpellBag", Bag("WeaponBag", 1, 1, Sword, Fireball), "dummyActor", Dummy("Dummy", 7, 0, false),
-            "wizardDummy", Dummy("Wizard", 26, 0, true), "fireballDummy0", fireball0, "fireballDummy1", fireball1,
+            "wizardDummy", Dummy("Wizard", 20, 15, true), "fireballDummy0", fireball0, "fireballDummy1", fireball1,
             "enterBattleGate", Gate("ArenaGate", 3, 0, true), "exitBattleGate", Gate("ArenaExitGate", 9, 0, false),
             "exitWizardGate", Gate("WizardGate", 22, 0, false), "exitCheckpontGate", Gate("CheckpointGate", 33, 0, false),
             "exiteFireballLaneGate", Gate("LaneGate", 48, 0, false), "enteredTrainingAreaEvent", EventArea("TrainingArea", 5, 0),
