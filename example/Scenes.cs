@@ -367,6 +367,7 @@ public static class Scenes
         VoidPortal voidPortal = Add<VoidPortal>(portal, "electricitySound", Sound(portal.transform, "Electricity"),
             "voidPortalAnimator", Add<Animator>(portal, "behaviours", new StateMachineBehaviour[] { Asset<VoidPortalBehavior>("Stay", "state", VoidPortal.State.Stay) }),
             "damageSource", Add<DamageSource>(area, "damageCollider", area.GetComponent<CircleCollider2D>()));
+        Add<VoidPortalController>(portal);
         Add<Activatable>(Obj("PortalSwitch", null, -2, 1)).onActivation.AddListener(voidPortal.StartVoidPortal);
     }
 
