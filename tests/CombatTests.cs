@@ -125,7 +125,7 @@ public class CombatTests : GameTest
         True(gate.IsOpen);
         a.SetPosition(V(-1.2f, 1));
         Tap("Activate");
-        True(Find<Animator>("VoidPortal").GetBool("Appear"));
+        Equal(1, Find<Animator>("VoidPortal").GetFloat("AppearSpeed"));
         False(LevelManager.Instance.LevelIsFading);
     }
 
