@@ -155,13 +155,9 @@ public class UIManager : MonoBehaviour
         button.UpperLeftText = ((int)set + 1).ToString();
     }
 
-    /// <summary>
-    /// Several pick-ups within the show time are listed one a line.
-    /// </summary>
     public void ShowPickUpUI(Item.Stack stack)
     {
-        string line = "+" + stack.Num + " " + stack.item.GetItemName();
-        pickUpText.text = pickUpTimeLeft > 0.0f ? pickUpText.text + "\n" + line : line;
+        pickUpText.text = "+" + stack.Num + " " + stack.item.GetItemName();
         pickUpText.gameObject.SetActive(true);
         pickUpTimeLeft = pickUpShowTime;
     }
