@@ -60,24 +60,17 @@ public static class Scenes
             attributeTips[i] = Asset<TooltipText>(types[i].ToString(), "text", tips[i], "type", types[i]);
         }
 
-        ghostPrefab = Host.Prefab("MiniGhost");
-        Add<MiniGhost>(ghostPrefab);
+        ghostPrefab = Prefab<MiniGhost>("MiniGhost");
         Add<SpriteRenderer>(ghostPrefab);
-        damageTextPrefab = Host.Prefab("DamageText");
-        Add<DamageText>(damageTextPrefab);
-        splatterPrefab = Host.Prefab("BloodSplatter");
-        Add<BloodSplatter>(splatterPrefab);
-        decalPrefab = Host.Prefab("BloodDecal");
-        Add<StaticDecal>(decalPrefab);
-        textBoxPrefab = Host.Prefab("TextBox");
+        damageTextPrefab = Prefab<DamageText>("DamageText");
+        splatterPrefab = Prefab<BloodSplatter>("BloodSplatter");
+        decalPrefab = Prefab<StaticDecal>("BloodDecal");
+        textBoxPrefab = Prefab<WorldTextBox>("TextBox");
         Add<WorldTextBox>(textBoxPrefab, "text", Label(textBoxPrefab.transform, "Dialogue", ""), "holdTime", 1f);
-        BagPrefab = Host.Prefab("LootBag");
-        Add<PickupItem>(BagPrefab);
+        BagPrefab = Prefab<PickupItem>("LootBag");
         Add<SpriteRenderer>(BagPrefab);
-        healEffectPrefab = Host.Prefab("HealEffect");
-        Add<SpriteRenderer>(healEffectPrefab);
-        manaEffectPrefab = Host.Prefab("ManaEffect");
-        Add<SpriteRenderer>(manaEffectPrefab);
+        healEffectPrefab = Prefab<SpriteRenderer>("HealEffect");
+        manaEffectPrefab = Prefab<SpriteRenderer>("ManaEffect");
 
         UIItemPrefab = Host.Prefab("UIItem");
         Add<Button>(UIItemPrefab);
@@ -110,6 +103,13 @@ public static class Scenes
             Host.Set(component, (string)fields[i], fields[i + 1]);
         }
         return component;
+    }
+
+    private static GameObject Prefab<T>(string name) where T : Component
+    {
+        GameObject prefab = Host.Prefab(name);
+        Add<T>(prefab);
+        return prefab;
     }
 
     private static T Asset<T>(string name, params object[] fields) where T : ScriptableObject
