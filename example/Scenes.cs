@@ -63,8 +63,11 @@ public static class Scenes
         ghostPrefab = Prefab<MiniGhost>("MiniGhost");
         Add<SpriteRenderer>(ghostPrefab);
         damageTextPrefab = Prefab<DamageText>("DamageText");
+        Add<DamageText>(damageTextPrefab, "text", Label(damageTextPrefab.transform, "Amount", ""));
         splatterPrefab = Prefab<BloodSplatter>("BloodSplatter");
+        Add<SpriteRenderer>(splatterPrefab);
         decalPrefab = Prefab<StaticDecal>("BloodDecal");
+        Add<SpriteRenderer>(decalPrefab);
         textBoxPrefab = Prefab<WorldTextBox>("TextBox");
         Add<WorldTextBox>(textBoxPrefab, "text", Label(textBoxPrefab.transform, "Dialogue", ""), "holdTime", 1f);
         BagPrefab = Prefab<PickupItem>("LootBag");

@@ -74,6 +74,7 @@ public class Health : MonoBehaviour
         if (delta < 0)
         {
             delta *= damageFactor;
+            ShowHit(-delta);
         }
         health = Mathf.Clamp(health + delta, 0, maxHealth);
         onHealthChanged.Invoke(this, delta, projectile, source);
@@ -81,5 +82,18 @@ public class Health : MonoBehaviour
         {
             onZeroHealth.Invoke(this, delta, source);
         }
+    }
+
+    /// <summary>
+    /// The damage text with the amount, a blood splatter and a blood decal at this position.
+    /// </summary>
+    private void ShowHit(float damage)
+    {
+        LevelManager levelManager = LevelManager.Instance;
+        DamageText text = Instantiate(levelManager.GetDamageTextPrefab());
+        text.transform.position = transform.position;
+        text.SetDamage(damage);
+        Instantiate(levelManager.GetBloodSplatterPrefab(Random.Range(0, levelManager.GetNumBloodSplatters()))).transform.position = transform.position;
+        Instantiate(levelManager.GetBloodDecalPrefab(Random.Range(0, levelManager.GetNumBloodDecals()))).transform.position = transform.position;
     }
 }

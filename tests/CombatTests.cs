@@ -37,6 +37,13 @@ public class CombatTests : GameTest
         Assert.InRange(dummy.GetPercent(), 0.84f, 0.86f);
         Assert.Equal(0.55f, actor.GetManaPercent(), 3);
         Assert.True(Find<Transform>("ManaHitEffect").gameObject.activeSelf);
+        Assert.Equal("15", Find<Text>("Amount").text);
+        Assert.Equal(dummy.transform.position, Find<BloodSplatter>("BloodSplatter(Clone)").transform.position);
+        Assert.Equal(dummy.transform.position, Find<StaticDecal>("BloodDecal(Clone)").transform.position);
+        Host.Wait(1.1f);
+        Assert.Empty(Resources<DamageText>());
+        Assert.Empty(Resources<BloodSplatter>());
+        Assert.Single(Resources<StaticDecal>());
     }
 
     private static BattleDummyActor Dummy => Find<BattleDummyActor>("Dummy");

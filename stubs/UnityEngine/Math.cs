@@ -119,6 +119,8 @@ namespace UnityEngine
         private static readonly System.Random random = new System.Random();
 
         public static float value => (float)random.NextDouble();
+
+        public static int Range(int min, int max) => random.Next(min, max);
     }
 
     public static class Time
