@@ -383,10 +383,10 @@ public static class Scenes
         GameObject boss = Obj("Skeleton", null, 58, 0);
         Add<SpriteRenderer>(boss);
         Health bossHealth = Add<Health>(boss, "healthCollider", Add<CircleCollider2D>(boss, "m_IsTrigger", true, "m_Radius", 0.5f));
-        Actor bossActor = Add<Actor>(boss, "health", bossHealth, "baseMoveSpeed", 1.5f, "baseHealth", 60f, "expOnDeath", 150);
+        Actor bossActor = Add<Actor>(boss, "health", bossHealth, "baseMoveSpeed", 1.5f, "baseHealth", 60f, "expOnDeath", 350);
         ProjectileAction bossStrike = Add<ProjectileAction>(Obj("Strike", boss.transform), "projectile", SlashPrefab.GetComponent<Projectile>());
         Add<TutorialController>(Obj("Tutorial"), "secondCheckpointDialoguePoint", Obj("SecondCheckpointDialogue", null, 46, 1.5f),
-            "dialogueCharTime", 0.02f, "tutorialTeleportItem", TutorialScroll, "skeletonBoss", Add<SkeletonActor>(boss, "actor", bossActor, "weaponAction", bossStrike),
+            "dialogueCharTime", 0.02f, "tutorialTeleportItem", TutorialScroll, "skeletonBoss", Add<SkeletonActor>(boss, "actor", bossActor, "weaponAction", bossStrike, "loot", TutorialScroll),
             "helloDialogue", Say("Hello! Take the bag beside you."), "equipDialogue", Say("Equip a weapon and a spell in one set."),
             "enterArenaDialogue", Say("The arena is open."), "arenaStartDialogue", Say("Strike the dummy five times."),
             "arenaDialogue2", Say("Now hit it with four spells."), "arenaDialogue3", Say("Charge three strikes fully."),

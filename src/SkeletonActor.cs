@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,7 @@ public class SkeletonActor : MonoBehaviour
     [SerializeField] private float reach = 1.2f;
     [SerializeField] private float attackInterval = 1.0f;
     [SerializeField] private string killedFlag = "TutorialSkeletonKilled";
+    [SerializeField] private Item loot;
 
     private float attackTimer;
 
@@ -63,6 +65,7 @@ public class SkeletonActor : MonoBehaviour
     private void OnZeroHealth(Health health, float delta, Actor source)
     {
         SaveGameManager.Instance.SetFlag(killedFlag);
+        LevelManager.Instance.DropLootBag(actor.GetPosition(), new List<Item.Stack> { new Item.Stack(loot, 1) });
         gameObject.SetActive(false);
     }
 }

@@ -165,21 +165,33 @@ public class TutorialTests : GameTest
             Tap("WeaponAttack", .2f);
         }
         Assert.True(Says("Vic"));
+        Assert.False(Says("Assign", 60));
+        Assert.Equal(6, SaveGameManager.Instance.GetCurrentLoadedSaveGame().playerUnspendAtrributePoints);
         Tap("Attributes");
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 6; i++)
         {
             Find<Button>("PowerPlus").onClick.Invoke();
         }
         Find<Button>("Apply").onClick.Invoke();
         Tap("Attributes");
         Assert.True(Says("Assign"));
-        p = Rest(p, 46);
-        Assert.Empty(Resources<SkeletonActor>());
-        At(p, 52);
+        Vector3 bag = Find<PickupItem>("LootBag(Clone)").transform.position;
+        At(p, bag.x, bag.y);
         Tap("Activate");
-        Assert.True(p.GetInventory().HasItem(Scenes.TutorialScroll) && Says("Vic"));
-        Rest(p, 46);
+        p = Rest(p, 46);
+        Assert.True(Says("Vic"));
         Assert.Single(Resources<PickupItem>());
+        Tap("Inventory");
+        Program.Run("click Tutorial Scroll");
+        Program.Run("click Assign");
+        Tap("Inventory");
+        Program.Run("axis NextItem -1");
+        Host.Frame();
+        Program.Run("axis NextItem 0");
+        Tap("UseItem");
+        Host.Wait(3.5f);
+        Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.False(LevelManager.Instance.GetPlayer().GetInventory().HasItem(Scenes.TutorialScroll));
     }
 
     [Fact]
