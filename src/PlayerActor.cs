@@ -113,6 +113,8 @@ public class PlayerActor : MonoBehaviour {
 	
 	private void Start() {
 		playerActor = GetComponent<Actor>();
+		playerActor.AddAction(useAction);
+		playerActor.AddAction(dodgeAction);
 		if(playerActor.GetHealth()) {
 			playerActor.GetHealth().onHealthChanged.AddListener(OnHit);
 			playerActor.GetHealth().onZeroHealth.AddListener(OnZeroHealth);
@@ -197,6 +199,7 @@ public class PlayerActor : MonoBehaviour {
 
 	private void Update() {
 		if(UIManager.Instance.GameIsPaused || LevelManager.Instance.LevelIsFading) {
+			playerActor.SetMoveDirection(Vector3.zero);
 			return;
 		}
 
@@ -741,6 +744,8 @@ public class PlayerActor : MonoBehaviour {
 			Item.Stack stack = new Item.Stack(items[i], items[i].GetStackSize());
 			playerInventory.RemoveItem(stack);
 		}
+		quickSlotItems.Clear();
+		UpdateQuickSlotItem();
 	}
 
 	public void UnEquipAllItems() {

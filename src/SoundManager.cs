@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,8 @@ public class SoundManager : MonoBehaviour
 
     [SerializeField] private float sfxVolume = 1.0f;
     [SerializeField] private float ambientVolume = 1.0f;
+
+    private Dictionary<MySound, Coroutine> fades = new Dictionary<MySound, Coroutine>();
 
     private void Awake()
     {
@@ -33,9 +36,16 @@ public class SoundManager : MonoBehaviour
         sound.GetAudioSource().Stop();
     }
 
+    /// <summary>
+    /// A newer fade on a sound ends the older one, so an old fade-out cannot stop the new sound.
+    /// </summary>
     public void FadeSound(MySound sound, float time, bool fadeIn)
     {
-        StartCoroutine(Fade(sound, time, fadeIn));
+        if (fades.TryGetValue(sound, out Coroutine older))
+        {
+            StopCoroutine(older);
+        }
+        fades[sound] = StartCoroutine(Fade(sound, time, fadeIn));
     }
 
     /// <summary>

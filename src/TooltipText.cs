@@ -27,7 +27,7 @@ public class TooltipText : ScriptableObject {
         if (type == Type.Power) {
             tempText = tempText.Replace("{0}", 5f.ToString());
         } else if(type == Type.Resistance) {
-            tempText = tempText.Replace("{0}", 15.000001f.ToString());
+            tempText = tempText.Replace("{0}", 15f.ToString());
         } else if(type == Type.Swiftness) {
             // Uses string.Format, so any other braces in the Swiftness text must be escaped as
             // doubled braces or Format throws.

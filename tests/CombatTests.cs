@@ -109,9 +109,12 @@ public class CombatTests : GameTest
         Health h = p.GetPlayerActor().GetHealth();
         Aim(3, -2);
         Dummy.SetShootFireballs(true);
+        p.EquipItem(Scenes.Fireball, Set.One);
         Tap("Dodge");
         False(h.IsHealthColliderEnabled());
         Tap("Dodge");
+        Tap("SpellAttack");
+        Equal(1, p.GetPlayerActor().GetManaPercent());
         Host.Wait(0.25f);
         True(h.IsHealthColliderEnabled());
         InRange(p.transform.position.magnitude, 2.6f, 2.8f);
@@ -200,8 +203,11 @@ public class CombatTests : GameTest
         p.EquipItem(Scenes.Sword, Set.One);
         p.EquipItem(Scenes.Fireball, Set.One);
         p.EquipItem(Scenes.Sword, Set.Two);
+        p.GetPlayerActor().GetHealth().ChangeHealth(-40, null, null);
         p.RemoveAllItems();
-        Host.Frame();
+        Tap("UseItem");
+        Equal(0.6f, p.GetPlayerActor().GetHealth().GetPercent());
+        DoesNotContain(Resources<IconButton>(), b => b.name == "CurItem");
         All(p.GetEquipSets(), s => Null(s.weaponItem ?? s.magicItem));
         DoesNotContain(Resources<ProjectileAction>(), a => a.name != "FireballAction");
         False(p.GetInventory().HasItem(Scenes.Sword));

@@ -110,13 +110,13 @@ public class SoundTests : GameTest
         Assert.True(a.volume == 1 && hit < 1);
         Host.Wait(1);
         Assert.True(anim.GetBool("Disappear"));
-        Host.Wait(1.1f);
-        Assert.False(a.isPlaying);
+        Host.Wait(0.5f);
+        Assert.InRange(a.volume, 0.3f, 0.6f);
         portal.SetAppearDisappearSpeedIncrease(2);
-        portal.StartVoidPortal();
+        Tap("Activate");
         Assert.Equal(2f, anim.GetFloat("DisappearSpeed"));
-        Host.Wait(0.6f);
-        Assert.True(health.GetPercent() < hit);
+        Host.Wait(1.1f);
+        Assert.True(a.isPlaying && a.volume == 1 && health.GetPercent() < hit);
     }
 
     [Fact]

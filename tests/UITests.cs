@@ -73,10 +73,12 @@ public class UITests : GameTest
     {
         PlayerActor p = Load("Level1");
         p.EquipItem(Scenes.Sword, PlayerActor.EquipSet.One);
-        Tap("Inventory");
         Input.SetAxisRaw("MoveX", 1);
+        Host.Frame();
+        Tap("Inventory");
+        Vector3 walked = p.transform.position;
         Tap("WeaponAttack");
-        Assert.Equal((Vector3.zero, 0), (p.transform.position, Resources<Projectile>().Length));
+        Assert.Equal((walked, 0), (p.transform.position, Resources<Projectile>().Length));
         string seen = "";
         foreach (string f in "All Weapons Spells Usables Others".Split()) { C(f); seen += Items() + ";"; }
         Assert.Equal("Fireball1,Health Potion3,Sword1;Sword1;Fireball1;Health Potion3;;", seen);
@@ -148,7 +150,7 @@ public class UITests : GameTest
     public void TooltipFollowsPointerInScreen()
     {
         Menu();
-        C("hover PowerPlus");
+        C("hover ResistancePlus");
         string seen = "";
         foreach (var (x, y) in new[] { (100, 500), (5000, -9), (-9, 5000) })
         {
@@ -156,9 +158,9 @@ public class UITests : GameTest
             Host.Frame();
             seen += Find<Transform>("Tooltip").position;
         }
-        Assert.Equal("Power: +5 % damage a point", T("TooltipText"));
+        Assert.Equal("Resistance: +15 health a point", T("TooltipText"));
         Assert.Equal("(100.00, 500.00, 0.00)(1620.00, 80.00, 0.00)(0.00, 1080.00, 0.00)", seen);
-        C("unhover PowerPlus");
+        C("unhover ResistancePlus");
         Assert.False(On("Tooltip"));
         C("hover PowerPlus");
         UIMainMenu.Instance.ApplyBack();

@@ -261,9 +261,14 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToArray())
             {
-                c.done = true;
-                coroutines.Remove(c);
+                StopCoroutine(c);
             }
+        }
+
+        internal static void StopCoroutine(Coroutine c)
+        {
+            c.done = true;
+            coroutines.Remove(c);
         }
 
         // ---- trigger contacts ----

@@ -184,6 +184,8 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
+
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
