@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // Assets, made once and shared by every scene, as Unity's asset files are.
-    public static SceneReference MenuScene, TutorialScene, Level1Scene, Level2Scene;
+    public static SceneReference TutorialScene, Level1Scene, Level2Scene;
     public static EquipableItem Sword, Fireball;
     public static Item HealthPotion, ManaPotion, ManaElixir, SkillBook, GhostLantern, TeleportScroll, ReturnScroll, TutorialScroll, Lute, Key;
     public static GameObject SlashPrefab, FireballPrefab, UIItemPrefab, BagPrefab;
@@ -23,7 +23,6 @@ public static class Scenes
         {
             return;
         }
-        MenuScene = Asset<SceneReference>("MainMenu", "sceneName", "MainMenu");
         TutorialScene = Asset<SceneReference>("Tutorial", "sceneName", "Tutorial");
         Level1Scene = Asset<SceneReference>("Level1", "sceneName", "Level1");
         Level2Scene = Asset<SceneReference>("Level2", "sceneName", "Level2");

@@ -9,7 +9,6 @@ public class Gate : MonoBehaviour
     [SerializeField] private bool isOpen;
     [SerializeField] private bool isLocked;
     [SerializeField] private GameObject closedRoot;
-    [SerializeField] private Activatable activatable;
 
     public bool IsOpen
     {
@@ -18,12 +17,7 @@ public class Gate : MonoBehaviour
 
     private void Awake()
     {
-        if (!activatable)
-        {
-            activatable = GetComponent<Activatable>();
-        }
-
-        activatable.onActivation.AddListener(OnActivate);
+        GetComponent<Activatable>().onActivation.AddListener(OnActivate);
         SetOpen(isOpen);
     }
 

@@ -21,7 +21,6 @@ public class Projectile : MonoBehaviour
     private Actor owner;
     private Vector3 direction;
     private float chargeTime;
-    private Health lastHit;
 
     public SpawnSpace GetSpawnSpace()
     {
@@ -61,10 +60,8 @@ public class Projectile : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D other)
     {
         Health health = other.GetComponent<Health>();
-        // lastHit keeps a Health with two colliders on its object from being hit twice.
-        if (health && health != lastHit && health != owner.GetHealth() && health.IsHealthColliderEnabled())
+        if (health && health != owner.GetHealth() && health.IsHealthColliderEnabled())
         {
-            lastHit = health;
             health.ChangeHealth(-damage * (1.0f + chargeTime) * owner.GetDamageFactor(), this, owner);
             if (spawnSpace == SpawnSpace.Relative)
             {

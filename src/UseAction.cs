@@ -23,10 +23,6 @@ public class UseAction : ActorAction
         if (nearest)
         {
             nearest.Activate();
-            if (actor.TheAnimator)
-            {
-                actor.TheAnimator.TriggerUse();
-            }
         }
     }
 }

@@ -48,14 +48,14 @@ public class CombatTests : GameTest
 
     private static BattleDummyActor Dummy => Find<BattleDummyActor>("Dummy");
 
-    private static Vector3 V(float x, float y = 0) => new Vector3(x, y, 0);
+    private static Vector3 Point(float x, float y = 0) => new Vector3(x, y, 0);
 
     [Fact]
     public void CameraFollowsShakesOnHitAndZoomsOnDeath()
     {
         Actor a = Load("Level1").GetPlayerActor();
         Camera cam = Find<Camera>("Camera");
-        a.SetPosition(V(1, 1));
+        a.SetPosition(Point(1, 1));
         a.SetExp(101);
         Host.Frame();
         Equal(new Vector2(1, 1), (Vector2)cam.transform.position);
@@ -127,13 +127,13 @@ public class CombatTests : GameTest
     {
         Actor a = Load("Level1").GetPlayerActor();
         Gate gate = Find<Gate>("Gate");
-        a.SetPosition(V(3.4f));
+        a.SetPosition(Point(3.4f));
         Tap("Activate");
         False(gate.IsOpen);
-        a.SetPosition(V(4));
+        a.SetPosition(Point(4));
         Tap("Activate");
         True(gate.IsOpen);
-        a.SetPosition(V(-1.2f, 1));
+        a.SetPosition(Point(-1.2f, 1));
         Tap("Activate");
         Equal(1, Find<Animator>("VoidPortal").GetFloat("AppearSpeed"));
         False(LevelManager.Instance.LevelIsFading);
@@ -145,7 +145,7 @@ public class CombatTests : GameTest
         PlayerActor p = Load("Level1");
         p.EquipItem(Scenes.Sword, Set.One);
         Actor a = p.GetPlayerActor();
-        a.SetPosition(V(2, -2));
+        a.SetPosition(Point(2, -2));
         Dummy.GetHealth().SetHealthPercent(0.1f);
         a.GetHealth().SetHealthPercent(0.5f);
         Aim(1, 0);
@@ -174,7 +174,7 @@ public class CombatTests : GameTest
         Host.Wait(1);
         Input.SetAxisRaw("MoveX", 0);
         InRange(a.GetPosition().x, 3.2f, 3.4f);
-        a.SetPosition(V(2, -2));
+        a.SetPosition(Point(2, -2));
         Host.Frame();
         Tap("WeaponAttack", 2);
         Host.Frame();

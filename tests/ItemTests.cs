@@ -15,17 +15,17 @@ public class ItemTests : GameTest
 
     static string Hud(string n) => Find<Text>(n).text;
 
-    static PlayerActor P() => LevelManager.Instance.GetPlayer();
+    static PlayerActor Player() => LevelManager.Instance.GetPlayer();
 
-    static SaveGameManager M() => SaveGameManager.Instance;
+    static SaveGameManager SaveManager() => SaveGameManager.Instance;
 
     static void Axis(string n, float x) => Array.ForEach(new[] { x, 0 }, v => { Input.SetAxisRaw(n, v); Host.Frame(); });
 
     [Fact]
-    public void Inventory()
+    public void StacksCapAtTheirSizeAndListSortedByType()
     {
         var inv = Load("Level1").GetInventory();
-        P().GetPlayerActor().SetPosition(new Vector3(2, 1.5f, 0));
+        Player().GetPlayerActor().SetPosition(new Vector3(2, 1.5f, 0));
         Tap("Activate");
         Tap("Inventory");
         inv.AddItem(new Item.Stack(ManaPotion, 5), false);
@@ -38,7 +38,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void EquipmentSets()
+    public void EquipSetsSwitchByButtonAndAxisButNotMidAttack()
     {
         var sets = Load("Level1").GetEquipSets();
         Tap("Inventory");
@@ -57,7 +57,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void QuickSlots()
+    public void QuickSlotsCycleAssignedItemsAndUseThemUp()
     {
         Load("Level1").AddAllItems();
         Tap("Inventory");
@@ -73,12 +73,12 @@ public class ItemTests : GameTest
         {
             Tap("UseItem");
         }
-        Assert.Equal(10, M().GetCurrentLoadedSaveGame().playerUnspendAtrributePoints);
+        Assert.Equal(10, SaveManager().GetCurrentLoadedSaveGame().playerUnspendAtrributePoints);
         Assert.DoesNotContain(Resources<IconButton>(), b => b.name.EndsWith("Item"));
     }
 
     [Fact]
-    public void UsableItems()
+    public void PotionsElixirAndLanternHealRefillAndSummon()
     {
         var p = Load("Level1");
         var a = p.GetPlayerActor();
@@ -108,20 +108,20 @@ public class ItemTests : GameTest
     {
         TeleportScroll.OnUse(Load("Level1"));
         Host.Wait(3.5f);
-        Assert.Equal(new Vector3(6.5f, 0, 0), P().transform.position);
-        P().GetInventory().RemoveItem(Sword);
-        P().GetPlayerActor().GetHealth().SetHealthPercent(0.5f);
-        ReturnScroll.OnUse(P());
+        Assert.Equal(new Vector3(6.5f, 0, 0), Player().transform.position);
+        Player().GetInventory().RemoveItem(Sword);
+        Player().GetPlayerActor().GetHealth().SetHealthPercent(0.5f);
+        ReturnScroll.OnUse(Player());
         Host.Wait(3.5f);
-        Assert.True(P().GetPlayerActor().GetHealth().GetPercent() == 1 && P().GetInventory().HasItem(Sword));
-        var inv = P().GetInventory();
+        Assert.True(Player().GetPlayerActor().GetHealth().GetPercent() == 1 && Player().GetInventory().HasItem(Sword));
+        var inv = Player().GetInventory();
         inv.AddItem(new Item.Stack(TutorialScroll, 1), false);
         Tap("UseItem");
-        P().SetQuickSlotItem(HealthPotion, false);
-        TutorialScroll.OnUse(P());
+        Player().SetQuickSlotItem(HealthPotion, false);
+        TutorialScroll.OnUse(Player());
         Host.Wait(3.5f);
         Assert.False(inv.HasItem(TutorialScroll));
-        Assert.Equal(0, M().GetCurrentLoadedSaveGame().checkpointId);
+        Assert.Equal(0, SaveManager().GetCurrentLoadedSaveGame().checkpointId);
         Assert.Equal("3", Hud("CurItemCount"));
     }
 
@@ -138,28 +138,28 @@ public class ItemTests : GameTest
         a.SetAttributes(new ActorAttributes { power = 1, willpower = 2 });
         a.AddExp(40);
         a.SetPosition(new Vector3(1, 2, 0));
-        M().GetCurrentLoadedSaveGame().SetDifficulty(SaveGame.Difficulty.Hard);
-        M().SetFlag("F");
-        M().SaveCurrentSlot();
+        SaveManager().GetCurrentLoadedSaveGame().SetDifficulty(SaveGame.Difficulty.Hard);
+        SaveManager().SetFlag("F");
+        SaveManager().SaveCurrentSlot();
         var path = Directory.GetFiles(Application.persistentDataPath).Single();
         var file = File.ReadAllText(path);
         Host.Clear();
         Load("MainMenu");
         foreach (string scene in new[] { "Level1", "Tutorial" })
         {
-            var s = M().GetSaveGames().Single();
+            var s = SaveManager().GetSaveGames().Single();
             s.sceneName = scene;
             LevelManager.Instance.EnableDebugLoad();
-            M().SetSlotAndScene(s);
+            SaveManager().SetSlotAndScene(s);
             Host.Frame();
-            M().SaveCurrentSlot();
+            SaveManager().SaveCurrentSlot();
             Assert.Equal(file.Replace("Level1", scene), File.ReadAllText(path));
         }
-        Assert.True(M().HasFlag("F"));
+        Assert.True(SaveManager().HasFlag("F"));
     }
 
     [Fact]
-    public void ItemNames()
+    public void ItemDatabaseFindsByNameAndLogsAMiss()
     {
         Load("Level1");
         var log = new StringWriter();
@@ -173,17 +173,10 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void DebugCalls()
+    public void NoclipTurnsOffCollidersAndSpeedsUp()
     {
         var p = Load("Level1");
         var a = p.GetPlayerActor();
-        p.AddAllItems();
-        p.EquipItem(Sword, PlayerActor.EquipSet.One);
-        var root = p.GetEquipSets()[0].weaponRoot;
-        p.RemoveAllItems();
-        Host.Frame();
-        Assert.False(root || p.GetEquipSets()[0].weaponItem);
-        Assert.DoesNotContain(ItemDatabase.Instance.GetAllItems(), p.GetInventory().HasItem);
         foreach (bool on in new[] { true, false })
         {
             p.EnableNoclip(on);

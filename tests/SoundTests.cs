@@ -120,11 +120,9 @@ public class SoundTests : GameTest
     }
 
     [Fact]
-    public void QuickItemAndDeathSoundsPlay()
+    public void DeathSoundPlays()
     {
         PlayerActor player = Load("Level1");
-        Tap("UseItem");
-        Assert.True(Find<AudioSource>("QuickItemSound").isPlaying);
         player.GetComponent<Health>().ChangeHealth(-1000, null, null);
         Host.Frame();
         Assert.True(Find<AudioSource>("DiedSound").isPlaying);

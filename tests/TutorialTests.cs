@@ -36,7 +36,7 @@ public class TutorialTests : GameTest
 
     static bool Flag(string f) => SaveGameManager.Instance.HasFlag("KilledByTutorial" + f);
 
-    static Health H(PlayerActor p) => p.GetPlayerActor().GetHealth();
+    static Health PlayerHealth(PlayerActor p) => p.GetPlayerActor().GetHealth();
 
     static PlayerActor Rest(PlayerActor p, float x)
     {
@@ -49,7 +49,7 @@ public class TutorialTests : GameTest
     static PlayerActor Die(PlayerActor p, float x)
     {
         At(p, x);
-        H(p).SetHealthPercent(.05f);
+        PlayerHealth(p).SetHealthPercent(.05f);
         Host.Wait(8.5f);
         Tap("Dodge");
         Host.Wait(3.5f);
@@ -122,9 +122,9 @@ public class TutorialTests : GameTest
         Assert.True(Says("Well"));
         At(p, 19);
         Assert.True(Says("Dodge"));
-        H(p).EnableHealthCollider(false);
+        PlayerHealth(p).EnableHealthCollider(false);
         Host.Wait(1);
-        H(p).EnableHealthCollider(true);
+        PlayerHealth(p).EnableHealthCollider(true);
         Taps("Dodge", 4, .4f);
         Assert.False(Says("Go", 30));
         Taps("Dodge", 1, .4f);
@@ -138,10 +138,10 @@ public class TutorialTests : GameTest
         Assert.Equal(new Vector3(31, -1), p.transform.position);
         Assert.True(Says("Run"));
         Host.Wait(2);
-        Assert.True(Open("CheckpointGate") && H(p).GetPercent() == 1);
+        Assert.True(Open("CheckpointGate") && PlayerHealth(p).GetPercent() == 1);
         At(p, 37);
         Host.Wait(1);
-        Assert.True(H(p).GetPercent() < 1);
+        Assert.True(PlayerHealth(p).GetPercent() < 1);
         At(p, 43);
         Assert.True(Says("Rest"));
     }
@@ -158,7 +158,7 @@ public class TutorialTests : GameTest
         Assert.False(Open("LaneGate"));
         SkeletonActor boss = Find<SkeletonActor>("Skeleton");
         Host.Wait(4);
-        Assert.True(boss.transform.position.x < 53 && H(p).GetPercent() < 1);
+        Assert.True(boss.transform.position.x < 53 && PlayerHealth(p).GetPercent() < 1);
         Aim(1, 0);
         for (int i = 0; i < 20 && boss.gameObject.activeSelf; i++)
         {

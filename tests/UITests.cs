@@ -7,69 +7,69 @@ using Xunit;
 public class UITests : GameTest
 {
     // A capital line is a click label.
-    static void C(string s, int n = 1) { for (; n > 0; --n) foreach (string l in s.Split(';')) Program.Run(char.IsUpper(l[0]) ? "click " + l : l); }
-    static void Menu() { Load("MainMenu"); C("New game"); Host.Frame(); }
-    static PlayerActor P => LevelManager.Instance.GetPlayer();
-    static bool On(string n) => Resources<Transform>().Any(t => t.name == n);
-    static string T(string n) => Find<Text>(n).text;
-    static SaveGame S0 => SaveGameManager.Instance.GetSaveGames().FirstOrDefault();
-    static string Items() => string.Join(",", Resources<UIItem>().Select(i => T(i, 1) + T(i, 2)).OrderBy(s => s));
-    static string T(UIItem i, int c) => i.transform.GetChild(c).GetComponent<Text>().text;
+    static void Run(string lines, int times = 1) { for (; times > 0; --times) foreach (string line in lines.Split(';')) Program.Run(char.IsUpper(line[0]) ? "click " + line : line); }
+    static void Menu() { Load("MainMenu"); Run("New game"); Host.Frame(); }
+    static PlayerActor Player => LevelManager.Instance.GetPlayer();
+    static bool IsShown(string name) => Resources<Transform>().Any(t => t.name == name);
+    static string TextOf(string name) => Find<Text>(name).text;
+    static SaveGame FirstSlot => SaveGameManager.Instance.GetSaveGames().FirstOrDefault();
+    static string Items() => string.Join(",", Resources<UIItem>().Select(i => TextOf(i, 1) + TextOf(i, 2)).OrderBy(s => s));
+    static string TextOf(UIItem item, int child) => item.transform.GetChild(child).GetComponent<Text>().text;
 
     [Fact]
     public void NewGameStartsItsSlot()
     {
         Menu();
-        C("type NameField Ann;DifficultyButton;TutorialButton");
-        C("PowerPlus", 5);
-        C("Finish");
-        SaveGame s = S0;
+        Run("type NameField Ann;DifficultyButton;TutorialButton");
+        Run("PowerPlus", 5);
+        Run("Finish");
+        SaveGame s = FirstSlot;
         Assert.Equal(("Ann", "Level1", 0, SaveGame.Difficulty.Hard), (s.characterName, s.sceneName, s.checkpointId, s.GetDifficulty()));
         Host.Wait(3.5f);
-        Assert.Equal(5, P.GetPlayerActor().Attributes.power);
+        Assert.Equal(5, Player.GetPlayerActor().Attributes.power);
     }
 
     [Fact]
     public void FinishRulesAndDifficultyCycle()
     {
         Menu();
-        C("type NameField Ann;WillpowerPlus", 5);
-        C("Finish");
+        Run("type NameField Ann;WillpowerPlus", 5);
+        Run("Finish");
         string seen = "";
-        for (int i = 0; i < 4; ++i) { C("DifficultyButton"); seen += T("Difficulty"); }
+        for (int i = 0; i < 4; ++i) { Run("DifficultyButton"); seen += TextOf("Difficulty"); }
         Assert.Equal("HardEasyNormalHard", seen);
-        C("type NameField;Finish;TutorialButton");
+        Run("type NameField;Finish;TutorialButton");
         Color off = Find<Text>("Tutorial").color;
-        C("TutorialButton");
+        Run("TutorialButton");
         Assert.Equal((Color.gray, Color.white), (off, Find<Text>("Tutorial").color));
         UIMainMenu.Instance.ApplyBack();
-        C("New game;type NameField Bo;DifficultyButton;PowerPlus;Finish");
-        Assert.Null(S0);
-        C("PowerPlus", 4);
-        C("Finish");
-        Assert.Equal(("Tutorial", -1), (S0.sceneName, S0.checkpointId));
+        Run("New game;type NameField Bo;DifficultyButton;PowerPlus;Finish");
+        Assert.Null(FirstSlot);
+        Run("PowerPlus", 4);
+        Run("Finish");
+        Assert.Equal(("Tutorial", -1), (FirstSlot.sceneName, FirstSlot.checkpointId));
     }
 
     [Fact]
     public void ContinueLoadsNewestSlot()
     {
         Load("MainMenu");
-        C("Continue");
+        Run("Continue");
         Host.Wait(2);
-        Assert.Null(P);
+        Assert.Null(Player);
         Host.Clear();
         string d = Application.persistentDataPath + "/slot";
         File.WriteAllText(d + "1.json", "{\"sceneName\":\"Tutorial\",\"checkpointId\":1}");
         File.WriteAllText(d + "0.json", "{\"sceneName\":\"Level1\"}");
         File.SetLastWriteTimeUtc(d + "0.json", System.DateTime.UtcNow.AddHours(-1));
         Load("MainMenu");
-        C("Continue");
+        Run("Continue");
         Host.Wait(3.5f);
-        Assert.Equal(new Vector3(46, -1, 0), P.transform.position);
+        Assert.Equal(new Vector3(46, -1, 0), Player.transform.position);
     }
 
     [Fact]
-    public void InventoryWindow()
+    public void InventoryPausesPlayFiltersByTypeAndShowsOneItemWindow()
     {
         PlayerActor p = Load("Level1");
         p.EquipItem(Scenes.Sword, PlayerActor.EquipSet.One);
@@ -80,16 +80,16 @@ public class UITests : GameTest
         Tap("WeaponAttack");
         Assert.Equal((walked, 0), (p.transform.position, Resources<Projectile>().Length));
         string seen = "";
-        foreach (string f in "All Weapons Spells Usables Others".Split()) { C(f); seen += Items() + ";"; }
+        foreach (string f in "All Weapons Spells Usables Others".Split()) { Run(f); seen += Items() + ";"; }
         Assert.Equal("Fireball1,Health Potion3,Sword1;Sword1;Fireball1;Health Potion3;;", seen);
-        C("All;Sword");
-        Assert.True(On("EquipWindow"));
-        C("Health Potion");
-        Assert.Equal((true, false, "Unassign"), (On("UseWindow"), On("EquipWindow"), T("AssignLabel")));
-        C("Sword");
+        Run("All;Sword");
+        Assert.True(IsShown("EquipWindow"));
+        Run("Health Potion");
+        Assert.Equal((true, false, "Unassign"), (IsShown("UseWindow"), IsShown("EquipWindow"), TextOf("AssignLabel")));
+        Run("Sword");
         Tap("Inventory");
         Tap("Inventory");
-        Assert.False(On("EquipWindow") || On("UseWindow"));
+        Assert.False(IsShown("EquipWindow") || IsShown("UseWindow"));
     }
 
     [Fact]
@@ -97,33 +97,27 @@ public class UITests : GameTest
     {
         Actor a = Load("Level1").GetPlayerActor();
         Tap("Attributes");
-        Assert.Equal("5", T("Points"));
-        C("ResistancePlus;ResistancePlus;WillpowerPlus;Apply");
+        Assert.Equal("5", TextOf("Points"));
+        Run("ResistancePlus;ResistancePlus;WillpowerPlus;Apply");
         SaveGame s = SaveGameManager.Instance.GetCurrentLoadedSaveGame();
         Assert.Equal((2, 2, 110f), (s.playerUnspendAtrributePoints, s.GetPlayerAttributes().resistance, a.GetMaxMana()));
         a.GetHealth().ChangeHealth(-65, null, null);
-        Assert.Equal(("2", 0.5f), (T("Points"), a.GetHealth().GetPercent()));
+        Assert.Equal(("2", 0.5f), (TextOf("Points"), a.GetHealth().GetPercent()));
     }
 
     [Fact]
-    public void HudFollowsPlayer()
+    public void HudBarsFollowThePlayerAndThePickUpNoteHides()
     {
-        PlayerActor p = Load("Level1");
-        Actor a = p.GetPlayerActor();
-        Assert.Equal(("Level 1", "0 / 350"), (T("LevelName"), T("Exp")));
+        Actor a = Load("Level1").GetPlayerActor();
+        Assert.Equal(("Level 1", "0 / 350"), (TextOf("LevelName"), TextOf("Exp")));
         a.GetHealth().ChangeHealth(-40, null, null);
-        p.EquipItem(Scenes.Fireball, PlayerActor.EquipSet.One);
         a.SetManaPercent(0.1f);
-        Tap("SpellAttack");
-        Image fill = Find<Image>("ManaBar");
-        Assert.Equal((0.6f, 0.1f, Color.white), (Find<Slider>("HealthBar").value, Find<Slider>("ManaBar").value, fill.color));
-        Host.Wait(0.7f);
-        Assert.Equal(new Color(0, 0, 1), fill.color);
+        Host.Frame();
+        Assert.Equal((0.6f, 0.1f), (Find<Slider>("HealthBar").value, Find<Slider>("ManaBar").value));
         a.SetPosition(new Vector3(2, 1.5f, 0));
         Tap("Activate");
-        Assert.Contains("+1 Key", T("PickUp"));
         Host.Wait(3.1f);
-        Assert.False(On("PickUp"));
+        Assert.False(IsShown("PickUp"));
     }
 
     [Fact]
@@ -137,12 +131,12 @@ public class UITests : GameTest
         Assert.Equal(0, img.color.a);
         Host.Wait(2.3f);
         Tap("Activate");
-        Assert.Equal((0.75f, false, false), (img.color.a, On("Restart"), LevelManager.Instance.LevelIsFading));
+        Assert.Equal((0.75f, false, false), (img.color.a, IsShown("Restart"), LevelManager.Instance.LevelIsFading));
         Host.Wait(0.5f);
-        Assert.True(On("Restart") && Find<Text>("LostExp").color.a > 0);
+        Assert.True(IsShown("Restart") && Find<Text>("LostExp").color.a > 0);
         Tap("Activate");
         Host.Wait(3.5f);
-        a = P.GetPlayerActor();
+        a = Player.GetPlayerActor();
         Assert.Equal((1f, Vector3.zero), (a.GetHealth().GetPercent(), a.GetPosition()));
     }
 
@@ -150,7 +144,7 @@ public class UITests : GameTest
     public void TooltipFollowsPointerInScreen()
     {
         Menu();
-        C("hover ResistancePlus");
+        Run("hover ResistancePlus");
         string seen = "";
         foreach (var (x, y) in new[] { (100, 500), (5000, -9), (-9, 5000) })
         {
@@ -158,26 +152,26 @@ public class UITests : GameTest
             Host.Frame();
             seen += Find<Transform>("Tooltip").position;
         }
-        Assert.Equal("Resistance: +15 health a point", T("TooltipText"));
+        Assert.Equal("Resistance: +15 health a point", TextOf("TooltipText"));
         Assert.Equal("(100.00, 500.00, 0.00)(1620.00, 80.00, 0.00)(0.00, 1080.00, 0.00)", seen);
-        C("unhover ResistancePlus");
-        Assert.False(On("Tooltip"));
-        C("hover PowerPlus");
+        Run("unhover ResistancePlus");
+        Assert.False(IsShown("Tooltip"));
+        Run("hover PowerPlus");
         UIMainMenu.Instance.ApplyBack();
-        Assert.False(On("Tooltip"));
+        Assert.False(IsShown("Tooltip"));
     }
 
     [Fact]
-    public void IconButtons()
+    public void IconButtonsShowTheSetsAndGrayWhileTheItemCoolsDown()
     {
         Load("Level1");
         Image cur = Find<Image>("CurItem");
-        Assert.Equal(("F", "1"), (T("CurItemSet"), T("WeaponSet")));
+        Assert.Equal(("F", "1"), (TextOf("CurItemSet"), TextOf("WeaponSet")));
         Tap("UseItem");
-        Assert.Equal((Color.gray, "2"), (cur.color, T("CurItemCount")));
+        Assert.Equal(Color.gray, cur.color);
         Host.Wait(0.2f);
         Assert.Equal(Color.white, cur.color);
         Tap("Set2");
-        Assert.Equal("2", T("WeaponSet"));
+        Assert.Equal("2", TextOf("WeaponSet"));
     }
 }

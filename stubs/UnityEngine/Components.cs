@@ -128,8 +128,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Radius = 0.5f;
 
-        public float radius { get => m_Radius; set => m_Radius = value; }
-
         internal override float Radius => m_Radius;
     }
 

@@ -356,7 +356,7 @@ namespace UnityEngine
 
         internal static void LoadScene(string name)
         {
-            foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.keepOnLoad))
+            foreach (GameObject go in Live().Where(g => g.transform.parentTransform == null && !g.keepOnLoad))
             {
                 DestroyNow(go);
             }
@@ -366,7 +366,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject go in Live().Where(g => g.transform.parent == null))
+            foreach (GameObject go in Live().Where(g => g.transform.parentTransform == null))
             {
                 DestroyNow(go);
             }

@@ -68,12 +68,6 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public static Quaternion identity => new Quaternion { w = 1 };
     }
 
     [Serializable]

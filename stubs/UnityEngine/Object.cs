@@ -83,11 +83,11 @@ namespace UnityEngine
 
         public bool activeSelf => active;
 
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy);
 
-        internal bool IsAsset => asset || (transform.parent != null && transform.parent.gameObject.IsAsset);
+        internal bool IsAsset => asset || (transform.parentTransform != null && transform.parentTransform.gameObject.IsAsset);
 
-        internal GameObject Root => transform.parent == null ? this : transform.parent.gameObject.Root;
+        internal GameObject Root => transform.parentTransform == null ? this : transform.parentTransform.gameObject.Root;
 
         internal IEnumerable<GameObject> Subtree(bool activeOnly)
         {
@@ -197,12 +197,10 @@ namespace UnityEngine
     public class Transform : Component
     {
         [SerializeField] private Vector3 m_LocalPosition;
-        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] private Quaternion m_LocalRotation;
         [SerializeField] private Vector3 m_LocalScale = new Vector3(1, 1, 1);
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
-
-        public Transform parent => parentTransform;
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 
