@@ -65,6 +65,15 @@ public class UIHealthBar : MonoBehaviour
 			SetHealth(health);
 	}
 
+	private void OnDestroy()
+	{
+		// Drops the listener so a health that outlives this bar no longer holds it.
+		if (health)
+		{
+			health.onHealthChanged.RemoveListener(OnHealthChanged);
+		}
+	}
+
 	private void OnHealthChanged(Health health, float delta, Projectile projectile, Actor who)
 	{
 		UpdateHud();
