@@ -233,11 +233,11 @@ public class LevelManager : MonoBehaviour
 
     public MiniGhost CreateMiniGhost(Vector3 pos, Actor target)
     {
-        GameObject snake = GameObject.Instantiate(miniGhostPrefab.gameObject);
-        snake.transform.position = pos;
-        var info = snake.GetComponent<MiniGhost>();
-        info.SetTarget(target);
-        return info;
+        GameObject ghost = GameObject.Instantiate(miniGhostPrefab.gameObject);
+        ghost.transform.position = pos;
+        var miniGhost = ghost.GetComponent<MiniGhost>();
+        miniGhost.SetTarget(target);
+        return miniGhost;
     }
 
     public void EnableDebugLoad()
@@ -465,10 +465,10 @@ public class LevelManager : MonoBehaviour
     {
         GameObject bag = GameObject.Instantiate(pickUpItemPrefab.gameObject);
         bag.transform.position = pos;
-        var pickInfoComp = bag.GetComponent<PickupItem>();
-        pickInfoComp.SetMode(PickupItem.UseMode.OncePerLevel);
-        pickInfoComp.SetItems(itemStacks);
-        return pickInfoComp;
+        var pickupItem = bag.GetComponent<PickupItem>();
+        pickupItem.SetMode(PickupItem.UseMode.OncePerLevel);
+        pickupItem.SetItems(itemStacks);
+        return pickupItem;
     }
 
     public GameObject CreateHealEffect()

@@ -51,11 +51,11 @@ public class LookFeedback : MonoBehaviour
     /// </summary>
     private void GetComponentRecursive<T>(GameObject gameObject, List<T> list) where T : Component
     {
-        var activatable = gameObject.GetComponent<T>();
+        var component = gameObject.GetComponent<T>();
 
-        if (activatable)
+        if (component)
         {
-            list.Add(activatable);
+            list.Add(component);
         }
 
         for (int i = 0; i < gameObject.transform.childCount; ++i)

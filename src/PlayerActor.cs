@@ -609,7 +609,7 @@ public class PlayerActor : MonoBehaviour {
 			zOrderDynamic.SetPivot(playerActor.GetSortPivot());
 		}
 
-		Transform letThere = null;
+		Transform hand = null;
 
 
 		ItemSet curSet = equipSets[(int)set];
@@ -635,7 +635,7 @@ public class PlayerActor : MonoBehaviour {
 
 
 
-			letThere = weaponHand.transform;
+			hand = weaponHand.transform;
 		}
 
 		if(item.GetEquipType() == EquipableItem.EquipType.Spell) {
@@ -658,10 +658,10 @@ public class PlayerActor : MonoBehaviour {
 
 
 
-			letThere = magicHand.transform;
+			hand = magicHand.transform;
 		}
 
-		root.transform.SetParent(letThere, true);
+		root.transform.SetParent(hand, true);
 		
 		// Rotation and scale are copied from the prefab because reparenting with world position
 		// kept would distort them.
