@@ -57,7 +57,7 @@ public class PlayerActor : MonoBehaviour {
 	private GameObject levelUpRoot;
 
 
-	private ItemSet[] equipSets = new ItemSet[3];
+	private ItemSet[] equipSets = new ItemSet[(int)EquipSet.Count];
 
 
 	private EquipSet currentSet;
@@ -259,13 +259,13 @@ public class PlayerActor : MonoBehaviour {
 			else if(IsSetAxisClicked()) {
 				if(playerActor.GetState() == Actor.State.Idle) {
 					if(setAxis > 0) {
-						// Positive axis steps back one set and negative steps forward; adding 3
-						// before the modulo keeps the result non-negative, so from set One (0) it
-						// goes to Three (2).
-						ChangeEquipSet((EquipSet)(((int)currentSet + 3 - 1) % 3));
+						// Positive axis steps back one set and negative steps forward; adding the set
+						// count before the modulo keeps the result non-negative, so from set One (0)
+						// it goes to Three (2).
+						ChangeEquipSet((EquipSet)(((int)currentSet + (int)EquipSet.Count - 1) % (int)EquipSet.Count));
 					}
 					else if(setAxis < 0) {
-						ChangeEquipSet((EquipSet)(((int)currentSet + 1) % 3));
+						ChangeEquipSet((EquipSet)(((int)currentSet + 1) % (int)EquipSet.Count));
 					}
 				}
 			

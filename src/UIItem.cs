@@ -12,7 +12,7 @@ public class UIItem : MonoBehaviour
     [SerializeField] private Text setText;
     [SerializeField] private GameObject assignedMark;
 
-    private bool[] equipped = new bool[3];
+    private bool[] equipped = new bool[(int)PlayerActor.EquipSet.Count];
 
     public void Set(Item.Stack stack)
     {
