@@ -103,7 +103,7 @@ public class PlayerActor : MonoBehaviour {
 			return s.gameObject;
 		}
 		else {
-			return (transform).gameObject;
+			return gameObject;
 		}
 	}
 
@@ -518,20 +518,9 @@ public class PlayerActor : MonoBehaviour {
 		saveGame.equipSet = (int)currentSet;
 
 
-		{
-			ItemSet curSet = equipSets[0];
-			SaveItemSet(curSet, ref saveGame.set1Weapon, ref saveGame.set1Magic);
-		}
-
-		{
-			ItemSet curSet = equipSets[1];
-			SaveItemSet(curSet, ref saveGame.set2Weapon, ref saveGame.set2Magic);
-		}
-
-		{
-			ItemSet curSet = equipSets[2];
-			SaveItemSet(curSet, ref saveGame.set3Weapon, ref saveGame.set3Magic);
-		}
+		SaveItemSet(equipSets[0], ref saveGame.set1Weapon, ref saveGame.set1Magic);
+		SaveItemSet(equipSets[1], ref saveGame.set2Weapon, ref saveGame.set2Magic);
+		SaveItemSet(equipSets[2], ref saveGame.set3Weapon, ref saveGame.set3Magic);
 	}
 
 	private void SetQuickSlotItems(List<Item> list) {

@@ -45,7 +45,7 @@ public class PlayerInventory : MonoBehaviour
             itemStacks.Add(stored);
             uiInventory.OnAddNewItem(stored, uiFeedback);
             // OrderBy is a stable sort, so items of one type keep their order.
-            itemStacks = itemStacks.OrderBy(s => (int)s.item.GetItemType()).ToList();
+            itemStacks = itemStacks.OrderBy(s => s.item.GetItemType()).ToList();
             uiInventory.OnSortItems(itemStacks);
         }
         else

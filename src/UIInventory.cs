@@ -98,8 +98,7 @@ public class UIInventory : MonoBehaviour, IUIWindow
 
 	private void ShowAllItemType()
 	{
-		var col = itemStructs.Values;
-		foreach (var c in col)
+		foreach (var c in itemStructs.Values)
 		{
 			c.uiItem.gameObject.SetActive(true);
 		}
@@ -107,8 +106,7 @@ public class UIInventory : MonoBehaviour, IUIWindow
 
 	private void ShowItemFromType(Item.ItemType type)
 	{
-		var col = itemStructs.Values;
-		foreach (var c in col)
+		foreach (var c in itemStructs.Values)
 		{
 			// Hides every entry not of the given type; entries are only hidden, never destroyed,
 			// so ShowAllItemType can bring them back.

@@ -124,7 +124,7 @@ public class VoidPortal : MonoBehaviour
             audioSource.volume = 1.0f;
 
             damageSource.SetEnabled(true);
-            curDuration = duration; ;
+            curDuration = duration;
         }
     }
 
